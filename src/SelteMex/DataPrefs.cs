@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+namespace SelteMex
+{
+	public class DataPrefs
+	{
+		
+
+	}
+}
