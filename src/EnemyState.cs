@@ -1,0 +1,5 @@
+public enum EnemyState
+{
+	Idel,
+	Death
+}

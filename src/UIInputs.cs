@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// The HUD's inputs: its zoom button raises ZoomAction, and a won level shows the level-complete panel.
+/// </summary>
+public class UIInputs : MonoBehaviour
+{
+	public GameObject levelCompletePanel;
+	public static bool playerWin;
+	public delegate void UIInputsDelegate ();
+	public static event UIInputsDelegate ZoomAction;
+
+	void Start ()
+	{
+		levelCompletePanel.SetActive (false);
+		PlayerHandler.TargetRaeched += LevelComplete;
+	}
+
+	void OnDisable ()
+	{
+		PlayerHandler.TargetRaeched -= LevelComplete;
+	}
+
+	/// <summary>
+	/// Public so the zoom button can call it.
+	/// </summary>
+	public void Zoom ()
+	{
+		ZoomAction ();
+	}
+
+	void LevelComplete ()
+	{
+		levelCompletePanel.SetActive (true);
+	}
+}
