@@ -76,6 +76,8 @@ public class PlayerHandler : MonoBehaviour
 						// The spot light marks the goal. TargetFound measures the player's
 						// distance to it.
 						spotLight.transform.position = targetsPositions [Constants.selectedLevel - 1].transform.position;
+						// This is a static event, so it is unsubscribed in OnDisable.
+						EnemyHandler.UpdatePlayerHealth += UpdateHealth;
 		}
 		private void HandleGameStarted ()
 		{
@@ -83,6 +85,7 @@ public class PlayerHandler : MonoBehaviour
 		}
 		void OnDisable ()
 		{
+				EnemyHandler.UpdatePlayerHealth -= UpdateHealth;
 		}
 		
 		// Update is called once per frame
