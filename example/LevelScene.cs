@@ -218,12 +218,13 @@ public class LevelScene
 
 	public string Status ()
 	{
-		EnemyHandler[] enemies = UnityEngine.Object.FindObjectsOfType<EnemyHandler> ();
-		return string.Format (CultureInfo.InvariantCulture, "time {0:0.00} | text '{1}' | crosshair {2} | fov {3:0.0} | enemies alive {4}, dead {5}, head shots {6} | TotalKills {7}, TotalHeadShots {8} | playerWin {9} | position {10} view {11} | shows:{12}",
+		EnemyHandler[] alive = UnityEngine.Object.FindObjectsOfType<EnemyHandler> ().Where (e => e.enemyState != EnemyState.Death).ToArray ();
+		return string.Format (CultureInfo.InvariantCulture, "time {0:0.00} | text '{1}' | crosshair {2} | fov {3:0.0} | enemies alive {4}{13}, dead {5}, head shots {6} | TotalKills {7}, TotalHeadShots {8} | playerWin {9} | position {10} view {11} | shows:{12}",
 			Time.time, debugText.text, crossAir.renderer.material.color.Equals (Color.green) ? "green" : "red", Camera.main.fieldOfView,
-			enemies.Count (e => e.enemyState != EnemyState.Death), GameController.deadEnemies, GameController.headShots,
+			alive.Length, GameController.deadEnemies, GameController.headShots,
 			PlayerPrefs.GetInt (Constants.PLAYER_PREF_TOTAL_KILLS), PlayerPrefs.GetInt (Constants.PLAYER_PREF_TOTAL_HEAD_SHOTS), UIInputs.playerWin,
 			player.transform.position, player.transform.localEulerAngles,
-			string.Concat (new[] { exitMenu, levelComplete, levelTarget }.Where (g => g.activeSelf).Select (g => " " + g.name)));
+			string.Concat (new[] { exitMenu, levelComplete, levelTarget }.Where (g => g.activeSelf).Select (g => " " + g.name)),
+			string.Concat (alive.Select (e => " " + e.transform.position)));
 	}
 }

@@ -9,14 +9,12 @@ namespace OnePF
 {
 	public enum OptionsVerifyMode
 	{
-		VERIFY_EVERYTHING,
-		SKIP_VERIFICATION
+		VERIFY_EVERYTHING
 	}
 
 	public enum SearchStrategy
 	{
-		INSTALLER_THEN_BEST_FIT,
-		BEST_FIT
+		INSTALLER_THEN_BEST_FIT
 	}
 
 	public class Options
