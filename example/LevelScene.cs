@@ -27,7 +27,7 @@ public class LevelScene
 	}
 
 	/// <summary>
-	/// Level L's player stands at (100 (L - 1), 0, 0), its five enemies 25 to 33 units start, its target 60 start.
+	/// Level L's player stands at (100 (L - 1), 0, 0), its five enemies 25 to 33 units ahead, its target 60 ahead.
 	/// </summary>
 	public static Vector3 LevelOrigin (int level)
 	{
@@ -42,9 +42,9 @@ public class LevelScene
 		GameController.headShots = 0;
 		UIInputs.playerWin = false;
 		LevelScene scene = new LevelScene ();
-		Vector3 start = LevelOrigin (level);
+		Func<int, Vector3> target = l => LevelOrigin (l) + new Vector3 (0, 0, 60);
 
-		GameObject player = scene.player = Make ("Player", null, start);
+		GameObject player = scene.player = Make ("Player", null, new Vector3 ());
 		Sphere (player, 0.5f);
 		player.AddComponent<Animation> ();
 		player.AddComponent<AudioSource> ().clip = Clip ("music");
@@ -60,16 +60,16 @@ public class LevelScene
 		player.AddComponent<FPSTouchRotation> ();
 		player.AddComponent<MovementController> ();
 		PlayerHandler handler = player.AddComponent<PlayerHandler> ();
-		handler.levelTargets = Points ("Level Target", l => LevelOrigin (l) + new Vector3 (0, 0, 60));
-		handler.targetsPositions = Points ("Target Position", l => LevelOrigin (l) + new Vector3 (0, 0, 60));
+		handler.levelTargets = Points ("Level Target", target);
+		handler.targetsPositions = Points ("Target Position", target);
 		scene.levelTarget = handler.levelTargets [level - 1].gameObject;
-		handler.spotLight = Make ("Spot Light", null, start);
-		scene.debugText = handler.debugModeTest = Make ("Debug Text", null, start).AddComponent<TextMesh> ();
+		handler.spotLight = Make ("Spot Light", null, new Vector3 ());
+		scene.debugText = handler.debugModeTest = Make ("Debug Text", null, new Vector3 ()).AddComponent<TextMesh> ();
 		handler.clickSFX = Clip ("click");
 		handler.deathSFX = Clip ("death");
 		handler.gunMuzzle = Prefab (Make ("MuzzleFlash", null, new Vector3 ()));
 		handler.gunNozel = Make ("Nozzle", scene.gun.transform, new Vector3 (0, 0, 0.5f));
-		scene.crossAir = Make ("CrossAir", null, start);
+		scene.crossAir = Make ("CrossAir", null, new Vector3 ());
 		scene.crossAir.AddComponent<Renderer> ();
 		handler.crossAir = scene.crossAir;
 
@@ -110,7 +110,7 @@ public class LevelScene
 		gamePlay.AddComponent<AudioSource> ().clip = Clip ("ambience");
 		gamePlay.AddComponent<GamePlayHandler> ();
 		if (level == 2 || level == 3)
-			Sphere (Make ("Tower", null, start + new Vector3 (-40, 0, 40), "Tower"), 3);
+			Sphere (Make ("Tower", null, LevelOrigin (level) + new Vector3 (-40, 0, 40), "Tower"), 3);
 		Make ("Bird", null, new Vector3 (3, 10, 3)).AddComponent<InsideSphere> ();
 
 		GameObject ui = Make ("UI", null, new Vector3 ());
