@@ -282,8 +282,13 @@ public class GameTests
 	public void LevelTwoIsWonByTheTowerAndLevelFourNearer ()
 	{
 		LevelScene scene = LevelScene.Build (2);
+		// Level 2 has more than five enemies: the goal still counts after the sixth dies.
+		Transform spot = new GameObject ("Spot").transform;
+		spot.position = LevelScene.LevelOrigin (2) + new Vector3 (5, 0, 40);
+		scene.enemy.GetComponent<EnemyHandler> ().createEnemy (spot);
 		scene.Run ("wait 0.1");
 		KillAll (scene);
+		Assert.Equal (6, GameController.deadEnemies);
 		AimAt (scene, LevelScene.LevelOrigin (2) + new Vector3 (-40, 0, 40));
 		StrikeUntil (scene, () => UIInputs.playerWin);
 		Assert.True (scene.levelComplete.activeSelf);
