@@ -17,6 +17,7 @@ public class FPSTouchRotation : MonoBehaviour {
 		sensitivity = sensitivityX;
 		// Starting from the current yaw keeps the first drag from snapping the view.
 		rotationX = transform.localEulerAngles.y;
+		if (rotationX > 180) rotationX -= 360;
 		Input.multiTouchEnabled = true;
 	}
 	
