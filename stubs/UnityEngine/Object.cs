@@ -125,8 +125,7 @@ namespace UnityEngine
 
 	public enum SendMessageOptions
 	{
-		RequireReceiver,
-		DontRequireReceiver
+		RequireReceiver
 	}
 
 	public class Component : Object
