@@ -14,7 +14,7 @@ public class GameController : MonoBehaviour
     public static int deadEnemies;
     public static int headShots;
     public static int highScore;
-    private int currntLevel;
+    private int currentLevel;
 	private PlayerPositionsHandler playerPosObj;
 	private EnemyPositionHandler enemyPosObj;
 
@@ -35,20 +35,20 @@ public class GameController : MonoBehaviour
             PlayerPrefs.SetInt( "ZoomView", 1 );
             PlayerPrefs.Save( );
         }
-        currntLevel = Constants.selectedLevel ;
+        currentLevel = Constants.selectedLevel ;
         zoomState = false;
 
 		playerPosObj = gameObject.GetComponent<PlayerPositionsHandler> ();
 		// Player positions are zero-based, so level 1 uses index 0. Enemy lookups below take the
 		// level number itself.
-		player.transform.position = playerPosObj.getPlayerPosition (currntLevel - 1).transform.position;
+		player.transform.position = playerPosObj.getPlayerPosition (currentLevel - 1).transform.position;
 
 		enemyPosObj = gameObject.GetComponent<EnemyPositionHandler> ();
 		// A count of 0 spawns no enemies.
-		int enemyCount = enemyPosObj.EnemyCount (currntLevel);
+		int enemyCount = enemyPosObj.EnemyCount (currentLevel);
 		for (int enemyId=0; enemyId < enemyCount; enemyId++) {
 						// Every enemy spawns turned 170 degrees about Y, the same as createEnemy.
-						Instantiate ( enemy.transform, enemyPosObj.EnemyPosition (currntLevel, enemyId).position, Quaternion.Euler (0, 170, 0));
+						Instantiate ( enemy.transform, enemyPosObj.EnemyPosition (currentLevel, enemyId).position, Quaternion.Euler (0, 170, 0));
 				}
 		// Removed again in OnDisable so the static event stops calling this controller.
 		UIInputs.ZoomAction += ZoomActionHandler;

@@ -24,7 +24,7 @@ public class PlayerHandler : MonoBehaviour
 		public GameObject gunMuzzle;
 		public GameObject gunNozel;
 		bool targetTracked;
-		bool emenyTracked;
+		bool enemyTracked;
 		
 		bool isGameStarted;
 		bool isFiringStarted;
@@ -36,7 +36,7 @@ public class PlayerHandler : MonoBehaviour
 		public delegate void PlayerDelegate (GameObject head=null);
 		public static event PlayerDelegate HeadShootDetected;
 		public delegate void PlayerDelegateForTarget ();
-		public static event PlayerDelegateForTarget TargetRaeched;
+		public static event PlayerDelegateForTarget TargetReached;
 		[HideInInspector]
 		public GameObject head;
 		Ray ray;
@@ -54,7 +54,7 @@ public class PlayerHandler : MonoBehaviour
 				isFiringStarted = false;
 				isGameStarted = false;
 				landroverMoved = false;
-				emenyTracked = false;
+				enemyTracked = false;
 						targetTracked = false;
 						targetDestroyed = false;
 						landrover = GameObject.Find ("Landrover");
@@ -109,7 +109,7 @@ public class PlayerHandler : MonoBehaviour
 						// These flags are cleared every frame, so DoFire acts only on what is
 						// under the crosshair now.
 						headShoot = false;
-						emenyTracked = false;
+						enemyTracked = false;
 						targetTracked = false;
 		
 						// Integer division drops the half pixel on odd screen sizes.
@@ -121,7 +121,7 @@ public class PlayerHandler : MonoBehaviour
 						if (Physics.Raycast (ray, out hit)) {
 								debugModeTest.text = hit.collider.transform.tag;
 								if (hit.collider.transform.tag == "Enemy" || hit.collider.transform.tag == "IDLE" || hit.collider.transform.tag == "Walking" || hit.collider.transform.tag == "Run") {
-										emenyTracked = true;
+										enemyTracked = true;
 						crossAir.renderer.material.color=Color.green;
 								}
 								if (hit.collider.transform.tag == "EnemyHead") {
@@ -171,7 +171,7 @@ public class PlayerHandler : MonoBehaviour
 						animation.Play ("Single_Shot");
 						GameObject muzzle = Instantiate (gunMuzzle, gunNozel.transform.position, transform.rotation) as GameObject;
 						Destroy (muzzle, 1);
-						if (emenyTracked) {
+						if (enemyTracked) {
 								StartCoroutine (DeathSound ());
 								// RequireReceiver logs an error when the hit object has no
 								// EnemyHit receiver.
@@ -214,7 +214,7 @@ public class PlayerHandler : MonoBehaviour
 						if (distance < 20) {
 							UIInputs.playerWin = true;
 							debugModeTest.text = "Success";
-							TargetRaeched ();
+							TargetReached ();
 						}
 						break;
 											
@@ -224,7 +224,7 @@ public class PlayerHandler : MonoBehaviour
 							targetDestroyed=false;
 							UIInputs.playerWin = true;
 							debugModeTest.text = "Success";
-							TargetRaeched ();
+							TargetReached ();
 						}
 										break;
 					case 3:
@@ -232,21 +232,21 @@ public class PlayerHandler : MonoBehaviour
 							targetDestroyed=false;
 							UIInputs.playerWin = true;
 							debugModeTest.text = "Success";
-							TargetRaeched ();
+							TargetReached ();
 						}
 										break;
 					case 4:
 						if (distance < 15) {
 							UIInputs.playerWin = true;
 							debugModeTest.text = "Success";
-							TargetRaeched ();
+							TargetReached ();
 						}
 										break;
 					case 5:
 						if (distance < 15) {
 							UIInputs.playerWin = true;
 							debugModeTest.text = "Success";
-							TargetRaeched ();
+							TargetReached ();
 						}
 										break;
 										

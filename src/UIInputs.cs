@@ -13,12 +13,12 @@ public class UIInputs : MonoBehaviour
 	void Start ()
 	{
 		levelCompletePanel.SetActive (false);
-		PlayerHandler.TargetRaeched += LevelComplete;
+		PlayerHandler.TargetReached += LevelComplete;
 	}
 
 	void OnDisable ()
 	{
-		PlayerHandler.TargetRaeched -= LevelComplete;
+		PlayerHandler.TargetReached -= LevelComplete;
 	}
 
 	/// <summary>
