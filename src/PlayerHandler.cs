@@ -41,8 +41,8 @@ public class PlayerHandler : MonoBehaviour
 		public GameObject head;
 		Ray ray;
 		RaycastHit hit;
-		Ray ray1;
-		RaycastHit hit1;
+		Ray touchRay;
+		RaycastHit touchHit;
 		public Camera hudCamera;
 		public GameObject crossAir;
 		GameObject landrover;
@@ -143,11 +143,11 @@ public class PlayerHandler : MonoBehaviour
 			{
 				// Touches are cast from the HUD camera. Only the Began phase fires, so holding a
 				// finger down does not repeat.
-				ray1 = hudCamera.ScreenPointToRay(Input.GetTouch(i).position);
-				if(Physics.Raycast(ray1, out hit1))
+				touchRay = hudCamera.ScreenPointToRay(Input.GetTouch(i).position);
+				if(Physics.Raycast(touchRay, out touchHit))
 				{
 					Touch touch = Input.GetTouch(i);
-				if(hit1.collider.transform.tag == "StrikeButton" && touch.phase == TouchPhase.Began)
+				if(touchHit.collider.transform.tag == "StrikeButton" && touch.phase == TouchPhase.Began)
 				{
 						DoFire();
 				}
