@@ -19,8 +19,7 @@ public class EnemyNavMashHandler : MonoBehaviour
 				agentStoped = false;
 				target = GameObject.Find ("Player");
 				agent = GetComponent<NavMeshAgent> ();
-				float speed = 10;
-				agent.speed = speed;
+				agent.speed = 10;
 		}
 	
 		// Update is called once per frame

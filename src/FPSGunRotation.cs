@@ -18,7 +18,6 @@ public class FPSGunRotation : MonoBehaviour {
 	void Update ()
 	{
 		if (Input.touchCount > 0) {
-			Touch touch = Input.GetTouch(0);
 			// Only the first touch turns the gun. A 100-pixel drag at 0.3 turns 30 degrees,
 			// clamped to the range -60 to 60.
 			rotationY += Input.GetTouch(0).deltaPosition.y *sensitivity ;
