@@ -203,10 +203,10 @@ public class PlayerHandler : MonoBehaviour
 				float distance = Vector3.Distance (this.transform.position, spotLight.transform.position);
 								int deadEnemies = GameController.deadEnemies;
 								Debug.Log ("dist :" + distance);
-						// The goal is checked once at least five enemies are dead. Levels 1, 4
+						// The goal is checked once at least totalEnemies (five) are dead. Levels 1, 4
 						// and 5 are won by getting within 20, 15 or 15 units, and levels 2 and 3
 						// by destroying the tower.
-						if (deadEnemies >= 5) {
+						if (deadEnemies >= GameController.totalEnemies) {
 					levelTarget.SetActive (true);
 							
 					switch (Constants.selectedLevel) {
